@@ -51,13 +51,13 @@ namespace Picmv2
 			this.textBox_manualDetect.Text = stringBuffer.ToString().Trim();
 			if( textBox_manualDetect.Text == "" ) { textBox_manualDetect.Text = "C:\\DigitalCameraFolder"; }
 
-			IniFileHandler.GetPrivateProfileString( AppName, "folder", my_pictures + "\\%y%m", stringBuffer, (uint)stringBuffer.Capacity, IniFileName );
+			IniFileHandler.GetPrivateProfileString( AppName, "folder", Path.Combine( my_pictures, "%y%m" ), stringBuffer, (uint)stringBuffer.Capacity, IniFileName );
 			this.textBox_folder.Text = stringBuffer.ToString().Trim();
-			if( textBox_folder.Text == "" ) { textBox_folder.Text = my_pictures + "\\%y%m"; }
+			if( textBox_folder.Text == "" ) { textBox_folder.Text = Path.Combine( my_pictures, "%y%m" ); }
 
-			IniFileHandler.GetPrivateProfileString( AppName, "folderT", my_pictures + "\\T\\%y%m", stringBuffer, (uint)stringBuffer.Capacity, IniFileName );
+			IniFileHandler.GetPrivateProfileString( AppName, "folderT", Path.Combine( my_pictures, "T", "%y%m" ), stringBuffer, (uint)stringBuffer.Capacity, IniFileName );
 			this.textBox_folderT.Text = stringBuffer.ToString().Trim();
-			if( textBox_folderT.Text == "" ) { textBox_folderT.Text = my_pictures + "\\T\\%y%m"; }
+			if( textBox_folderT.Text == "" ) { textBox_folderT.Text = Path.Combine( my_pictures, "T", "%y%m" ); }
 
 			IniFileHandler.GetPrivateProfileString( AppName, "file", "%y%m%d_%H%M%S", stringBuffer, (uint)stringBuffer.Capacity, IniFileName );
 			this.textBox_file.Text = stringBuffer.ToString().Trim();
@@ -1988,7 +1988,7 @@ namespace Picmv2
 					Directory.CreateDirectory( destinationFolder );
 				}
 				bool bSkip = false;
-                string destinationName = destinationFolder + "\\" + destinationNameOrg;
+                string destinationName = Path.Combine( destinationFolder, destinationNameOrg );
 				switch( comboBox_SN.SelectedIndex ) {
 					case (int)SnSetting.SN_ALWAYS:
 						destinationName = namingAlwaysSN( destinationName, extension, item.name, ref bSkip );
@@ -2042,7 +2042,7 @@ namespace Picmv2
 							if( checkBox_rotate.Checked ) {
 								if( item.orientation == 6 ) {
 									DoRotate( destinationName, true );	// ←↑
-								} else if( item.orientation == 9 ) {
+								} else if( item.orientation == 8 ) {
 									DoRotate( destinationName, false );	// →↓
 								}
 							}
@@ -2085,7 +2085,7 @@ namespace Picmv2
 							if( !Directory.Exists( thumbFolder ) ) {
 								Directory.CreateDirectory( thumbFolder );
 							}
-							string thumbName = thumbFolder + "\\" + thumbNameOrg;
+							string thumbName = Path.Combine( thumbFolder, thumbNameOrg );
 							// 単純にファイル名が衝突しなければ SNもなしで拡張子だけつけて命名。
 							// ファイル名が衝突したら SN付きで命名。
 							// こっちは全く新規で作る。
