@@ -43,8 +43,11 @@ namespace Picmv2 {
 				string section = SectionName( line );
 				if( section != null ) {
 					inSection = string.Compare( section, lpAppName, true ) == 0;
-				} else if( inSection && KeyValue( line, lpKeyName ) != null ) {
-					return KeyValue( line, lpKeyName );
+				} else if( inSection ) {
+					string value = KeyValue( line, lpKeyName );
+					if( value != null ) {
+						return value;
+					}
 				}
 			}
 			return null;
