@@ -1,8 +1,7 @@
 // Stand-in for eject.exe, the outside program that PicmvForm.DoEject starts as eject.exe DRIVE
 // to eject a memory card. Ejecting a card is a device's work and is not rebuilt here: this ejects
-// nothing. It exits 1 (ejected) when DRIVE is one letter naming a removable drive that is ready,
-// the same test DoEjectDrives makes before it calls DoEject, else 0.
-using System;
+// nothing. It exits 1 (ejected) when DRIVE is one letter naming a removable drive, as
+// DoEjectDrives checks before it calls DoEject, that is also ready; else 0.
 using System.IO;
 
 namespace eject
