@@ -157,9 +157,10 @@ namespace Picmv2 {
 			}
 			fs.Seek ( 0, System.IO.SeekOrigin.Begin );
 			buf = br.ReadBytes ( exifsize );
+			// 読むのはここまで。解析で例外が出てもファイルを開いたままにしない
+			br.Close();
+			fs.Close();
 			if ( buf.GetLength(0) != exifsize ){
-				br.Close();
-				fs.Close();
 				return false;
 			}
 			// モトローラ方式かインテル方式か?
@@ -170,8 +171,6 @@ namespace Picmv2 {
 				buf[13] == 'M'			){
 				swMotorola = true;
 			} else {
-				br.Close();
-				fs.Close();
 				return false;
 			}
 			// exif 解析
@@ -250,9 +249,6 @@ namespace Picmv2 {
 			}
 
 
-
-			br.Close();
-			fs.Close();
 
 			return bTimeOK;
 		}

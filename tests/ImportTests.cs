@@ -66,6 +66,20 @@ namespace Picmv2.Tests
 					}
 				}
 			}
+			// 2GB を超える同じ動画もスキップする
+			using( TestFolder t = StartImport( "%o" ) ) {
+				string[] movies = { Path.Combine( t.Folder, "in", "m.MP4" ), Path.Combine( t.Folder, "out", "202401", "m.MP4" ) };
+				foreach( string movie in movies ) {
+					Directory.CreateDirectory( Path.GetDirectoryName( movie ) );
+					using( FileStream fs = File.Create( movie ) ) {
+						fs.SetLength( 2147483748 );
+					}
+					File.SetLastWriteTime( movie, new DateTime( 2024, 1, 15 ) );
+				}
+
+				Assert.Equal( 0, t.Import( Path.Combine( t.Folder, "in" ) ) );
+				Assert.Contains( "スキップ:" + movies[1], t.Log );
+			}
 		}
 
 		[Fact]
@@ -85,6 +99,11 @@ namespace Picmv2.Tests
 					Assert.Equal( 32, thumb.Width );
 					Assert.Equal( 24, thumb.Height );
 				}
+
+				// 名前の衝突した別の写真のサムネイルはシリアルナンバ付きで作る
+				TestFolder.WriteJpeg( Path.Combine( t.Folder, "in2", "x.jpg" ), 64, 48, Color.Blue, "2024:01:15 10:30:00", false, true, 1 );
+				Assert.Equal( 1, t.Import( Path.Combine( t.Folder, "in2" ) ) );
+				Assert.True( File.Exists( Path.Combine( t.Folder, "thumb", "2024", "t_x_Mon_001.jpg" ) ) );
 			}
 		}
 

@@ -17,8 +17,8 @@ namespace Picmv2
 		private Mesh finishedMesh;
 		private VertexBuffer vertexBuffer;
 
-		private PicmvForm.FlyingText flyingText;
-		private PicmvForm.RenderState renderState;
+		private PicmvForm.FlyingText flyingText = new FlyingText();
+		private PicmvForm.RenderState renderState = new RenderState();
 
 		private Vector3 lensPos = new Vector3( 0, 0, -50 );
 		private Vector3 lookatPos = new Vector3( 0, 0, 0 );
@@ -129,7 +129,7 @@ namespace Picmv2
 			{
 				CreateDirect3D();
 			}
-			catch( Microsoft.DirectX.Direct3D.Direct3DXException de )
+			catch( Microsoft.DirectX.DirectXException de )
 			{
 				System.Windows.Forms.MessageBox.Show(
 					de.Message, "DIRECTX ERROR",
@@ -141,9 +141,6 @@ namespace Picmv2
 			System.Drawing.Font systemFont = new System.Drawing.Font( "Arial Black", 1 );
 
 			finishedMesh = Mesh.TextFromFont( device, systemFont, "Finished", 0.01f, 0.02f );
-			flyingText = new FlyingText();
-
-			renderState = new RenderState();
 
 
 			vertexBuffer = new VertexBuffer(
@@ -421,7 +418,7 @@ namespace Picmv2
 		public void Finished() {
 			Random rnd = new Random();
 
-			lock( this ) {
+			lock( renderState ) {
 				flyingText.count = 200;
 				flyingText.tgtpos.X = lookatPosTgt.X-8;
 				flyingText.tgtpos.Y = lookatPosTgt.Y+0;
@@ -566,6 +563,9 @@ namespace Picmv2
 					string extension = fi.Extension;
 					if( extension == ".bmp" || extension == ".bmp" ) {
 						thumb[thumbCounter].fileName = fileName;
+						if( thumb[thumbCounter].texture != null ) {
+							thumb[thumbCounter].texture.Dispose();
+						}
 						thumb[thumbCounter].texture = Microsoft.DirectX.Direct3D.TextureLoader.FromFile( device, fileName );
 						thumb[thumbCounter].aspect = aspect_in;
 						thumb[thumbCounter].tgtpos.X = 10;
@@ -607,40 +607,40 @@ namespace Picmv2
 			public  void SetDriveState( string driveState_in, bool bForce ) {
 				lock( this ) {
 					driveState = driveState_in;
-				}
-				if( oldDriveState != driveState || bForce ) {
-					oldDriveState = driveState;
+					if( oldDriveState != driveState || bForce ) {
+						oldDriveState = driveState;
 
-					char[] delimiterChars = { ',', '\t' };
-					string[] drives = driveState.ToUpper().Split( delimiterChars );
-					for( int i = (int)'A'; i <= (int)'Z'; i++ ) {
-						bool valid = false;
-						foreach( string drv in drives ) {
-							if( drv.Length != 0 && drv[0] == (int)i ) {
-								valid = true;
-								break;
+						char[] delimiterChars = { ',', '\t' };
+						string[] drives = driveState.ToUpper().Split( delimiterChars );
+						for( int i = (int)'A'; i <= (int)'Z'; i++ ) {
+							bool valid = false;
+							foreach( string drv in drives ) {
+								if( drv.Length != 0 && drv[0] == (int)i ) {
+									valid = true;
+									break;
+								}
 							}
-						}
-						if( valid ) {
-							if( !driveObj[i-(int)'A'].bInsert ) {
-								driveObj[i-(int)'A'].bInsert = true;
-								driveObj[i-(int)'A'].tgtpos.X = 0;
-								driveObj[i-(int)'A'].tgtpos.Y = 5-((int)i-(int)'A');
-								driveObj[i-(int)'A'].tgtpos.Z = 0;
-								driveObj[i-(int)'A'].pos.X = -4;
-								driveObj[i-(int)'A'].pos.Y = -10-((int)i-(int)'A');
-								driveObj[i-(int)'A'].pos.Z = -3;
-								lastTgt = driveObj[i-(int)'A'].tgtpos;
-							}
-							driveObj[i-(int)'A'].bDraw = true;
-						}
-						else {
-							if( driveObj[i-(int)'A'].bInsert ) {
-								driveObj[i-(int)'A'].bInsert = false;
-								driveObj[i-(int)'A'].tgtpos.X = -5;
-								driveObj[i-(int)'A'].tgtpos.Y = -5-((int)i-(int)'A');
-								driveObj[i-(int)'A'].tgtpos.Z = -20;
+							if( valid ) {
+								if( !driveObj[i-(int)'A'].bInsert ) {
+									driveObj[i-(int)'A'].bInsert = true;
+									driveObj[i-(int)'A'].tgtpos.X = 0;
+									driveObj[i-(int)'A'].tgtpos.Y = 5-((int)i-(int)'A');
+									driveObj[i-(int)'A'].tgtpos.Z = 0;
+									driveObj[i-(int)'A'].pos.X = -4;
+									driveObj[i-(int)'A'].pos.Y = -10-((int)i-(int)'A');
+									driveObj[i-(int)'A'].pos.Z = -3;
+									lastTgt = driveObj[i-(int)'A'].tgtpos;
+								}
 								driveObj[i-(int)'A'].bDraw = true;
+							}
+							else {
+								if( driveObj[i-(int)'A'].bInsert ) {
+									driveObj[i-(int)'A'].bInsert = false;
+									driveObj[i-(int)'A'].tgtpos.X = -5;
+									driveObj[i-(int)'A'].tgtpos.Y = -5-((int)i-(int)'A');
+									driveObj[i-(int)'A'].tgtpos.Z = -20;
+									driveObj[i-(int)'A'].bDraw = true;
+								}
 							}
 						}
 					}
@@ -1661,6 +1661,7 @@ namespace Picmv2
 
 			SolidBrush brsh = new SolidBrush( padColor );
 			g.FillRectangle( brsh, rectTest );
+			brsh.Dispose();
 		}
 		private void EnableContorls( bool b )
 		{
@@ -1773,6 +1774,7 @@ namespace Picmv2
 			if( b == true && ejectproc.ExitCode != 1 ) {
 				b = false;
 			}
+			ejectproc.Dispose();
 			return b;
 		}
 
@@ -1798,6 +1800,7 @@ namespace Picmv2
 			} catch {
 				isSuccessful = false;
 			}
+			ejectproc.Dispose();
 			return isSuccessful;
 		}
 
@@ -1834,30 +1837,35 @@ namespace Picmv2
 			FileInfo fi1 = new FileInfo( f1 );
 			FileInfo fi2 = new FileInfo( f2 );
 			if( fi1.Length != fi2.Length ) { return false; }
-			int len = (int)(fi1.Length);
-			FileStream sr1 = new FileStream( f1, FileMode.Open,
-				FileAccess.Read );
-			BinaryReader bsr1 = new BinaryReader( sr1 );
+			long len = fi1.Length;
+			FileStream sr1 = null;
+			FileStream sr2 = null;
+			try {
+				sr1 = new FileStream( f1, FileMode.Open,
+					FileAccess.Read );
+				BinaryReader bsr1 = new BinaryReader( sr1 );
 
-			FileStream sr2 = new FileStream( f2, FileMode.Open,
-				FileAccess.Read );
-			BinaryReader bsr2 = new BinaryReader( sr2 );
+				sr2 = new FileStream( f2, FileMode.Open,
+					FileAccess.Read );
+				BinaryReader bsr2 = new BinaryReader( sr2 );
 
-			Byte[] b1 = bsr1.ReadBytes( len );
-			Byte[] b2 = bsr2.ReadBytes( len );
-
-			bool b = true;
-			for( int i = 0; i < len; i++ ) {
-				if( b1[i] != b2[i] ) {
-					b = false;
-					break;
+				// 一度に全部は読まず、1MB ずつ比べる
+				bool b = true;
+				for( long pos = 0; pos < len && b; pos += 1048576 ) {
+					Byte[] b1 = bsr1.ReadBytes( 1048576 );
+					Byte[] b2 = bsr2.ReadBytes( 1048576 );
+					for( int i = 0; i < b1.Length; i++ ) {
+						if( b1[i] != b2[i] ) {
+							b = false;
+							break;
+						}
+					}
 				}
+				return b;
+			} finally {
+				if( sr1 != null ) { sr1.Close(); }
+				if( sr2 != null ) { sr2.Close(); }
 			}
-			bsr1.Close();
-			bsr2.Close();
-			sr1.Close();
-			sr2.Close();
-			return b;
 		}
 
 		private string mkname( string name, int sn, string extension )
@@ -2070,12 +2078,15 @@ namespace Picmv2
 								g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 								g.DrawImage( bm, new System.Drawing.Rectangle( 0, 0, tw, th ) );
 								bm2.Save( "__tmp__.bmp", System.Drawing.Imaging.ImageFormat.Bmp );
+								g.Dispose();
+								bm2.Dispose();
 
 								renderState.AddImage( device, "__tmp__.bmp", (float)aspect, mapY );
 								File.Delete( "__tmp__.bmp" );
 
 								mapY -= 2.1f;
 							}
+							bm.Dispose();
 						}
 
 						if( isjpeg && checkBox_makeThumb.Checked && textBox_folderT.Text != "" ) {
@@ -2102,7 +2113,7 @@ namespace Picmv2
 									}
 									break;
 								case (int)SnSetting.SN_SMART:
-									thumbName = namingNotAlwaysSN( thumbName, extension, thumbName + extension, ref bSkip2 );
+									thumbName = namingNotAlwaysSN( thumbName, extension, "", ref bSkip2 );
 									break;
 							}
 
@@ -2159,9 +2170,12 @@ namespace Picmv2
 
 									// 保存
 									bm2.Save( thumbName, jpgEncoder, ep );
+									g.Dispose();
+									bm2.Dispose();
 
 
 								}
+								bm.Dispose();
 							} else {
 								continue;
 							}
@@ -2381,8 +2395,10 @@ namespace Picmv2
 		{
 			do {
 				System.Threading.Thread.Sleep( 20 );
-				this.DXRender();
-				this.DXDrive();
+				lock( renderState ) {
+					this.DXRender();
+					this.DXDrive();
+				}
 			} while( !backgroundWorker1.CancellationPending );
 		}
 

@@ -214,6 +214,9 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class Texture
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	public class TextureLoader
