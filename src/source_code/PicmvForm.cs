@@ -1850,10 +1850,11 @@ namespace Picmv2
 				BinaryReader bsr2 = new BinaryReader( sr2 );
 
 				// 一度に全部は読まず、1MB ずつ比べる
+				const int part = 1048576;
 				bool b = true;
-				for( long pos = 0; pos < len && b; pos += 1048576 ) {
-					Byte[] b1 = bsr1.ReadBytes( 1048576 );
-					Byte[] b2 = bsr2.ReadBytes( 1048576 );
+				for( long pos = 0; pos < len && b; pos += part ) {
+					Byte[] b1 = bsr1.ReadBytes( part );
+					Byte[] b2 = bsr2.ReadBytes( part );
 					for( int i = 0; i < b1.Length; i++ ) {
 						if( b1[i] != b2[i] ) {
 							b = false;
