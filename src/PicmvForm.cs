@@ -1538,7 +1538,7 @@ namespace Picmv2
 				System.Windows.Forms.MessageBox.Show( "DIRECTX ERROR" );
 			}
 			LoadIniFile();
-			EnableContorls( false );
+			EnableControls( false );
 
 			drive = new Drive();
 			drive.Init();
@@ -1663,7 +1663,7 @@ namespace Picmv2
 			g.FillRectangle( brsh, rectTest );
 			brsh.Dispose();
 		}
-		private void EnableContorls( bool b )
+		private void EnableControls( bool b )
 		{
 			bool nb = !b;
 			textBox_autoDetect.Enabled = textBox_extensions.Enabled = textBox_file.Enabled = textBox_fileT.Enabled = nb;
@@ -1687,20 +1687,20 @@ namespace Picmv2
 
 		private void radioButton_autoDetect_CheckedChanged( object sender, EventArgs e )
 		{
-			EnableContorls( false );
+			EnableControls( false );
 			renderState.SetDriveState( textBox_autoDetect.Text, false );
 		}
 
 
 		private void radioButton_manualDetect_CheckedChanged( object sender, EventArgs e )
 		{
-			EnableContorls( false );
+			EnableControls( false );
 			renderState.SetDriveState( textBox_manualDetect.Text, false );
 		}
 
 		private void checkBox_makeThumb_CheckedChanged( object sender, EventArgs e )
 		{
-			EnableContorls( false );
+			EnableControls( false );
 		}
 		private string mk2DigitString( int val )
 		{
@@ -2276,7 +2276,7 @@ namespace Picmv2
 			renderState.ClearImage();
 
 			// すべてのボタンは使えない
-			this.EnableContorls( true );
+			this.EnableControls( true );
 
 			bCopying = true;
 			this.menuStrip1.Enabled = false;
@@ -2303,7 +2303,7 @@ namespace Picmv2
 			this.menuStrip1.Enabled = true;
 
 			bCopying = false;
-			EnableContorls( false );
+			EnableControls( false );
 
 			if( bCancelReq ) {
 				MessageBox.Show( "中止しました", "Picmv.NET" );
@@ -2353,7 +2353,7 @@ namespace Picmv2
 
 		private void comboBox_thumbMethod_SelectedIndexChanged( object sender, EventArgs e )
 		{
-			EnableContorls( false );
+			EnableControls( false );
 		}
 
 		private void sampleFileDisplay()
