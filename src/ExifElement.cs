@@ -253,5 +253,5 @@ namespace Picmv2 {
 			return bTimeOK;
 		}
 
-	}	// Exif_element
+	}	// ExifElement
 }	// namespace Picmv2

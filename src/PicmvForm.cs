@@ -1657,10 +1657,10 @@ namespace Picmv2
 		private void pictureBox_padColor_Paint( object sender, PaintEventArgs e )
 		{
 			Graphics g = e.Graphics;
-			System.Drawing.Rectangle rectTest = e.ClipRectangle;
+			System.Drawing.Rectangle clipRect = e.ClipRectangle;
 
 			SolidBrush brsh = new SolidBrush( padColor );
-			g.FillRectangle( brsh, rectTest );
+			g.FillRectangle( brsh, clipRect );
 			brsh.Dispose();
 		}
 		private void EnableControls( bool b )
@@ -1741,7 +1741,7 @@ namespace Picmv2
 
 			FileInfo fi = new FileInfo( orgName );
 			int fnamelen = fi.Name.Length - fi.Extension.Length;
-			string Orju = fi.Name.Substring( 0, fnamelen );
+			string OO = fi.Name.Substring( 0, fnamelen );
 
 			newName = newName.Replace( "%Y", YYYY );
 			newName = newName.Replace( "%y", YY );
@@ -1751,14 +1751,14 @@ namespace Picmv2
 			newName = newName.Replace( "%M", MN );
 			newName = newName.Replace( "%S", SS );
 			newName = newName.Replace( "%w", WW );
-			newName = newName.Replace( "%o", Orju );
+			newName = newName.Replace( "%o", OO );
 			return newName;
 		}
 
 		bool DoEject( string dir )
 		{
 			string curDir = System.IO.Directory.GetCurrentDirectory();
-			bool b = true;
+			bool isSuccessful = true;
 			System.Diagnostics.Process ejectproc = new System.Diagnostics.Process();
 			try {
 				ejectproc.StartInfo.FileName = curDir + "\\eject.exe";
@@ -1769,13 +1769,13 @@ namespace Picmv2
 				ejectproc.Start();
 				ejectproc.WaitForExit();
 			} catch {
-				b = false;
+				isSuccessful = false;
 			}
-			if( b == true && ejectproc.ExitCode != 1 ) {
-				b = false;
+			if( isSuccessful == true && ejectproc.ExitCode != 1 ) {
+				isSuccessful = false;
 			}
 			ejectproc.Dispose();
-			return b;
+			return isSuccessful;
 		}
 
 		bool DoRotate( string filename, bool bClockWise )
@@ -1788,19 +1788,19 @@ namespace Picmv2
 			}
 			string curDir = System.IO.Directory.GetCurrentDirectory();
 			bool isSuccessful = true;
-			System.Diagnostics.Process ejectproc = new System.Diagnostics.Process();
+			System.Diagnostics.Process rotateproc = new System.Diagnostics.Process();
 			try {
-				ejectproc.StartInfo.FileName = curDir + "\\jpegrotw.exe";
-				ejectproc.StartInfo.Arguments = cmdLine;
-				ejectproc.StartInfo.CreateNoWindow = true;
-				ejectproc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-				ejectproc.EnableRaisingEvents = true;
-				ejectproc.Start();
-				ejectproc.WaitForExit();
+				rotateproc.StartInfo.FileName = curDir + "\\jpegrotw.exe";
+				rotateproc.StartInfo.Arguments = cmdLine;
+				rotateproc.StartInfo.CreateNoWindow = true;
+				rotateproc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+				rotateproc.EnableRaisingEvents = true;
+				rotateproc.Start();
+				rotateproc.WaitForExit();
 			} catch {
 				isSuccessful = false;
 			}
-			ejectproc.Dispose();
+			rotateproc.Dispose();
 			return isSuccessful;
 		}
 
@@ -2270,7 +2270,7 @@ namespace Picmv2
 			}
 
 			Color oldBackground = this.BackColor;
-			Cursor keisenCursor = this.Cursor;
+			Cursor oldCursor = this.Cursor;
 			this.Cursor = Cursors.WaitCursor;
 
 			renderState.ClearImage();
@@ -2292,9 +2292,9 @@ namespace Picmv2
 			this.Update();
 			exif.ListUp( dirList, extlist, ref label_digitalCounter );
 
-			this.Cursor = keisenCursor;
-			int num = DoCopy( exif );
-			if( num != 0 && !bCancelReq ) {
+			this.Cursor = oldCursor;
+			int copied = DoCopy( exif );
+			if( copied != 0 && !bCancelReq ) {
 				Finished();
 			}
 
@@ -2307,7 +2307,7 @@ namespace Picmv2
 
 			if( bCancelReq ) {
 				MessageBox.Show( "中止しました", "Picmv.NET" );
-			} else if( num != 0 ) {
+			} else if( copied != 0 ) {
 				MessageBox.Show( "終了しました", "Picmv.NET" );
 			}
 			label_digitalCounter.Text = "000";
