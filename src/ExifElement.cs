@@ -42,11 +42,11 @@ namespace Picmv2 {
 		{
 			int	v;
 			if ( swMotorola ){
-				v = (((int)buf[idx])<<8) +
-					((int)buf[idx+1])		;
+				v = (buf[idx]<<8) +
+					buf[idx+1]		;
 			} else {
-				v = (((int)buf[idx+1])<<8) +
-					((int)buf[idx])	;
+				v = (buf[idx+1]<<8) +
+					buf[idx]	;
 			}
 			return v;
 		}
@@ -55,15 +55,15 @@ namespace Picmv2 {
 		{
 			int	v;
 			if ( swMotorola ){
-				v = (((int)buf[idx  ])<<24)	+
-					(((int)buf[idx+1])<<16)	+
-					(((int)buf[idx+2])<< 8)	+
-					(((int)buf[idx+3]));
+				v = (buf[idx  ]<<24)	+
+					(buf[idx+1]<<16)	+
+					(buf[idx+2]<< 8)	+
+					buf[idx+3];
 			} else {
-				v = (((int)buf[idx+3])<<24)	+
-					(((int)buf[idx+2])<<16)	+
-					(((int)buf[idx+1])<< 8)	+
-					(((int)buf[idx  ]))	;
+				v = (buf[idx+3]<<24)	+
+					(buf[idx+2]<<16)	+
+					(buf[idx+1]<< 8)	+
+					buf[idx  ]	;
 			}
 			return v;			
 		}
@@ -71,7 +71,7 @@ namespace Picmv2 {
 		private int	byte2num(byte b)
 		{
 			int	v;
-			v = ((int)b)-((int)'0');
+			v = b-'0';
 			if ( v<0 ){
 				v = 0;
 			}
@@ -147,8 +147,8 @@ namespace Picmv2 {
 			int	i;
 			int	exifsize;
 			// ファイルサイズ
-			exifsize = (int)header[4]<<8	|
-				(int)header[5];
+			exifsize = header[4]<<8	|
+				header[5];
 			exifsize += 4;
 			if( exifsize < 32	){
 				br.Close();

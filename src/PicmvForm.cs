@@ -76,15 +76,15 @@ namespace Picmv2
 			this.checkBox_makeThumb.Checked = (IniFileHandler.GetPrivateProfileInt( AppName, "makeThumb", 0, IniFileName ) == 1);
 			this.checkBox_rotate.Checked = (IniFileHandler.GetPrivateProfileInt( AppName, "rotate", 0, IniFileName ) == 1);
 
-			this.numericUpDown_width.Value = (decimal)(IniFileHandler.GetPrivateProfileInt( AppName, "width", 128, IniFileName ));
-			this.numericUpDown_height.Value = (decimal)(IniFileHandler.GetPrivateProfileInt( AppName, "height", 96, IniFileName ));
-			this.numericUpDown_JPEGQ.Value = (decimal)(IniFileHandler.GetPrivateProfileInt( AppName, "JPEGQ", 90, IniFileName ));
-			this.numericUpDown_SN.Value = (decimal)(IniFileHandler.GetPrivateProfileInt( AppName, "digits", 3, IniFileName ));
+			this.numericUpDown_width.Value = IniFileHandler.GetPrivateProfileInt( AppName, "width", 128, IniFileName );
+			this.numericUpDown_height.Value = IniFileHandler.GetPrivateProfileInt( AppName, "height", 96, IniFileName );
+			this.numericUpDown_JPEGQ.Value = IniFileHandler.GetPrivateProfileInt( AppName, "JPEGQ", 90, IniFileName );
+			this.numericUpDown_SN.Value = IniFileHandler.GetPrivateProfileInt( AppName, "digits", 3, IniFileName );
 			this.comboBox_SN.SelectedIndex = (int)(IniFileHandler.GetPrivateProfileInt( AppName, "digitsMethod", 1, IniFileName ));
 			this.comboBox_case.SelectedIndex = (int)(IniFileHandler.GetPrivateProfileInt( AppName, "case", 0, IniFileName ));
 			this.comboBox_thumbMethod.SelectedIndex = (int)(IniFileHandler.GetPrivateProfileInt( AppName, "thumbMethod", 0, IniFileName ));
 
-			uint n = IniFileHandler.GetPrivateProfileInt( AppName, "padColor", (uint)0, IniFileName );
+			uint n = IniFileHandler.GetPrivateProfileInt( AppName, "padColor", 0, IniFileName );
 			int nr = ((int)(n >> 16)) & 255;
 			int ng = ((int)(n >> 8)) & 255;
 			int nb = ((int)(n >> 0)) & 255;
@@ -301,7 +301,7 @@ namespace Picmv2
 			lookatPos.Y = lookatPos.Y+(lookatPosTgt.Y-lookatPos.Y)*0.035f;
 			lookatPos.Z = lookatPos.Z+(lookatPosTgt.Z-lookatPos.Z)*0.035f;
 			device.Transform.View = Matrix.LookAtLH( lensPos, lookatPos, upVector );
-			device.Transform.Projection = Matrix.PerspectiveFovLH(Geometry.DegreeToRadian(40), (float)pictureBox_DX.ClientSize.Width/(float)pictureBox_DX.ClientSize.Height, 1.0f, 40.0f);
+			device.Transform.Projection = Matrix.PerspectiveFovLH(Geometry.DegreeToRadian(40), (float)pictureBox_DX.ClientSize.Width/pictureBox_DX.ClientSize.Height, 1.0f, 40.0f);
 		}
 
 		public void DXRender()
@@ -612,34 +612,34 @@ namespace Picmv2
 
 						char[] delimiterChars = { ',', '\t' };
 						string[] drives = driveState.ToUpper().Split( delimiterChars );
-						for( int i = (int)'A'; i <= (int)'Z'; i++ ) {
+						for( int i = 'A'; i <= 'Z'; i++ ) {
 							bool valid = false;
 							foreach( string drv in drives ) {
-								if( drv.Length != 0 && drv[0] == (int)i ) {
+								if( drv.Length != 0 && drv[0] == i ) {
 									valid = true;
 									break;
 								}
 							}
 							if( valid ) {
-								if( !driveObj[i-(int)'A'].bInsert ) {
-									driveObj[i-(int)'A'].bInsert = true;
-									driveObj[i-(int)'A'].tgtpos.X = 0;
-									driveObj[i-(int)'A'].tgtpos.Y = 5-((int)i-(int)'A');
-									driveObj[i-(int)'A'].tgtpos.Z = 0;
-									driveObj[i-(int)'A'].pos.X = -4;
-									driveObj[i-(int)'A'].pos.Y = -10-((int)i-(int)'A');
-									driveObj[i-(int)'A'].pos.Z = -3;
-									lastTgt = driveObj[i-(int)'A'].tgtpos;
+								if( !driveObj[i-'A'].bInsert ) {
+									driveObj[i-'A'].bInsert = true;
+									driveObj[i-'A'].tgtpos.X = 0;
+									driveObj[i-'A'].tgtpos.Y = 5-(i-'A');
+									driveObj[i-'A'].tgtpos.Z = 0;
+									driveObj[i-'A'].pos.X = -4;
+									driveObj[i-'A'].pos.Y = -10-(i-'A');
+									driveObj[i-'A'].pos.Z = -3;
+									lastTgt = driveObj[i-'A'].tgtpos;
 								}
-								driveObj[i-(int)'A'].bDraw = true;
+								driveObj[i-'A'].bDraw = true;
 							}
 							else {
-								if( driveObj[i-(int)'A'].bInsert ) {
-									driveObj[i-(int)'A'].bInsert = false;
-									driveObj[i-(int)'A'].tgtpos.X = -5;
-									driveObj[i-(int)'A'].tgtpos.Y = -5-((int)i-(int)'A');
-									driveObj[i-(int)'A'].tgtpos.Z = -20;
-									driveObj[i-(int)'A'].bDraw = true;
+								if( driveObj[i-'A'].bInsert ) {
+									driveObj[i-'A'].bInsert = false;
+									driveObj[i-'A'].tgtpos.X = -5;
+									driveObj[i-'A'].tgtpos.Y = -5-(i-'A');
+									driveObj[i-'A'].tgtpos.Z = -20;
+									driveObj[i-'A'].bDraw = true;
 								}
 							}
 						}
@@ -2069,9 +2069,9 @@ namespace Picmv2
 							int w = bm.Width;
 							int h = bm.Height;
 							if( w != 0 && h != 0 ) {
-								double aspect = (double)(w) / (double)(h);
+								double aspect = (double)w / h;
 								int tw = 150;
-								int th = (int)((double)tw / aspect);
+								int th = (int)(tw / aspect);
 
 								Bitmap bm2 = new Bitmap( tw, th );
 
@@ -2123,7 +2123,7 @@ namespace Picmv2
 								int w = bm.Width;
 								int h = bm.Height;
 								if( w != 0 && h != 0 ) {
-									double aspect = (double)(w) / (double)(h);
+									double aspect = (double)w / h;
 
 									int tw;
 									int th;
@@ -2131,16 +2131,16 @@ namespace Picmv2
 									switch( comboBox_thumbMethod.SelectedIndex ) {
 										case 0:
 											tw = (int)numericUpDown_width.Value;
-											th = (int)((double)tw / aspect);
+											th = (int)(tw / aspect);
 											break;
 										case 1:
 											th = (int)numericUpDown_height.Value;
-											tw = (int)((double)th * aspect);
+											tw = (int)(th * aspect);
 											break;
 										default:
 										case 2:
-											tw = (int)(w / 2);
-											th = (int)(h / 2);
+											tw = w / 2;
+											th = h / 2;
 											break;
 									}
 
@@ -2281,11 +2281,11 @@ namespace Picmv2
 			bCopying = true;
 			this.menuStrip1.Enabled = false;
 
-			int r = (int)(oldBackground.R);
+			int r = oldBackground.R;
 			r += 10;
 			if( r > 255 ) { r = 255; }
-			int g = (int)(oldBackground.G);
-			int b = (int)(oldBackground.B);
+			int g = oldBackground.G;
+			int b = oldBackground.B;
 
 			this.BackColor = Color.FromArgb( 255, r, g, b );
 			this.Invalidate();
