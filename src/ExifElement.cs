@@ -99,8 +99,7 @@ namespace Picmv2 {
 			second= byte2num(buf[idx+17])*10 +
 				    byte2num(buf[idx+18]);
 
-			DateTime	d	= new DateTime(year,month,day,hour,minute,second);
-			return d;
+			return new DateTime(year,month,day,hour,minute,second);
 		}
 
 
@@ -179,7 +178,7 @@ namespace Picmv2 {
 			int v	= read4(16);
 			int	tag_num = read2(12 + v);
 			int	buf_idx	= 12 + v + 2;
-			int tag, type, cnt, val	, exifoffset_link;
+			int tag, type, cnt, exifoffset_link;
 			for (i=0; i<tag_num; i++, buf_idx+=4){
 				tag = read2(buf_idx);
 				buf_idx += 2;
@@ -202,8 +201,7 @@ namespace Picmv2 {
 						}
 						break;
 					case 0x0112:	//方向
-						val = read2(buf_idx);
-						orientation = val	;
+						orientation = read2(buf_idx);
 						break;
 					case 0x8769:	// exif ifdtag
 						exifoffset_link = read4(buf_idx);

@@ -17,8 +17,8 @@ namespace Picmv2
 		private Mesh finishedMesh;
 		private VertexBuffer vertexBuffer;
 
-		private PicmvForm.FlyingText flyingText = new FlyingText();
-		private PicmvForm.RenderState renderState = new RenderState();
+		private FlyingText flyingText = new FlyingText();
+		private RenderState renderState = new RenderState();
 
 		private Vector3 lensPos = new Vector3( 0, 0, -50 );
 		private Vector3 lookatPos = new Vector3( 0, 0, 0 );
@@ -279,7 +279,7 @@ namespace Picmv2
 		{
 			device.SetStreamSource( 0, xyzLineVertexBuffer, 0 );
 			device.VertexFormat = CustomVertex.PositionColored.Format;
-			device.DrawPrimitives( PrimitiveType.LineList, 0, 0 + 48 ); // 線の本数
+			device.DrawPrimitives( PrimitiveType.LineList, 0, 48 ); // 線の本数
 		}
 
 		private void DisposeAxis()
@@ -599,9 +599,7 @@ namespace Picmv2
 				for( int i = 0; i < 26; i++ ) {
 					string drvstr = new string( (char)(i+65), 1 ) + ":";
 
-					Mesh mesh = Mesh.TextFromFont( device, systemFont, drvstr, 10.0f, 0.1f );
-
-					driveObj[i].mesh = mesh;
+					driveObj[i].mesh = Mesh.TextFromFont( device, systemFont, drvstr, 10.0f, 0.1f );
 				}
 			}
 			public  void SetDriveState( string driveState_in, bool bForce ) {
@@ -689,7 +687,7 @@ namespace Picmv2
 		private System.Windows.Forms.CheckBox checkBox_rotate;
 		private System.Windows.Forms.NumericUpDown numericUpDown_height;
 		private System.Windows.Forms.NumericUpDown numericUpDown_width;
-		private enum SnSetting : int { SN_ALWAYS, SN_SMART, SN_NONE };
+		private enum SnSetting { SN_ALWAYS, SN_SMART, SN_NONE };
 		private System.ComponentModel.IContainer components;
 		private System.ComponentModel.BackgroundWorker backgroundWorker1;
 		private System.Windows.Forms.ColorDialog colorDialog1;
