@@ -434,7 +434,7 @@ namespace Picmv2
 
 		public void InitDrive()
 		{
-			for( int i = 0; i < 26; i++ )
+			for( int i = 0; i < renderState.driveObj.Length; i++ )
 			{
 				renderState.driveObj[i].tgtpos.X = -10;
 				renderState.driveObj[i].pos.X = 0;
@@ -540,7 +540,7 @@ namespace Picmv2
 				driveState = "";
 				oldDriveState = "";
 				driveObj = new DriveObj[26];
-				for( int i = 0; i < 26; i++ ) {
+				for( int i = 0; i < driveObj.Length; i++ ) {
 					driveObj[i] = new DriveObj();
 				}
 				maxThumbs = 10;
@@ -596,8 +596,8 @@ namespace Picmv2
 			}
 			public void SetMesh( Device device ) {
 				System.Drawing.Font systemFont = new System.Drawing.Font( "Arial Black", 1 );
-				for( int i = 0; i < 26; i++ ) {
-					string drvstr = new string( (char)(i+65), 1 ) + ":";
+				for( int i = 0; i < driveObj.Length; i++ ) {
+					string drvstr = new string( (char)('A'+i), 1 ) + ":";
 
 					driveObj[i].mesh = Mesh.TextFromFont( device, systemFont, drvstr, 10.0f, 0.1f );
 				}
