@@ -27,10 +27,6 @@ namespace Microsoft.DirectX.Direct3D
 	[Flags]
 	public enum LockFlags { None = 0 }
 
-	public class Direct3DXException : DirectXException
-	{
-	}
-
 	public class PresentParameters
 	{
 		public bool Windowed;
