@@ -1661,20 +1661,20 @@ namespace Picmv2
 			g.FillRectangle( brsh, clipRect );
 			brsh.Dispose();
 		}
-		private void EnableControls( bool b )
+		private void EnableControls( bool bDisable )
 		{
-			bool nb = !b;
-			textBox_autoDetect.Enabled = textBox_extensions.Enabled = textBox_file.Enabled = textBox_fileT.Enabled = nb;
-			textBox_folder.Enabled = textBox_folderT.Enabled = textBox_manualDetect.Enabled = textBox_SN.Enabled = nb;
-			radioButton_autoDetect.Enabled = radioButton_manualDetect.Enabled = nb;
-			checkBox_DCIM.Enabled = checkBox_deleteOrg.Enabled = checkBox_eject.Enabled = checkBox_makeThumb.Enabled = checkBox_rotate.Enabled = nb;
-			numericUpDown_height.Enabled = numericUpDown_JPEGQ.Enabled = numericUpDown_SN.Enabled = numericUpDown_width.Enabled = nb;
-			comboBox_case.Enabled = comboBox_SN.Enabled = comboBox_thumbMethod.Enabled = nb;
-			button_saveOption.Enabled = button_add.Enabled = button_clear.Enabled = button_eject.Enabled = button_execute.Enabled = button_namingFolder.Enabled = nb;
-			button_namingTFolder.Enabled = nb;
-			button_stop.Enabled = !nb;
+			bool bEnable = !bDisable;
+			textBox_autoDetect.Enabled = textBox_extensions.Enabled = textBox_file.Enabled = textBox_fileT.Enabled = bEnable;
+			textBox_folder.Enabled = textBox_folderT.Enabled = textBox_manualDetect.Enabled = textBox_SN.Enabled = bEnable;
+			radioButton_autoDetect.Enabled = radioButton_manualDetect.Enabled = bEnable;
+			checkBox_DCIM.Enabled = checkBox_deleteOrg.Enabled = checkBox_eject.Enabled = checkBox_makeThumb.Enabled = checkBox_rotate.Enabled = bEnable;
+			numericUpDown_height.Enabled = numericUpDown_JPEGQ.Enabled = numericUpDown_SN.Enabled = numericUpDown_width.Enabled = bEnable;
+			comboBox_case.Enabled = comboBox_SN.Enabled = comboBox_thumbMethod.Enabled = bEnable;
+			button_saveOption.Enabled = button_add.Enabled = button_clear.Enabled = button_eject.Enabled = button_execute.Enabled = button_namingFolder.Enabled = bEnable;
+			button_namingTFolder.Enabled = bEnable;
+			button_stop.Enabled = !bEnable;
 
-			if( !b ) {
+			if( !bDisable ) {
 				textBox_autoDetect.Enabled = checkBox_DCIM.Enabled = button_eject.Enabled = radioButton_autoDetect.Checked;
 				textBox_manualDetect.Enabled = button_clear.Enabled = button_add.Enabled = radioButton_manualDetect.Checked;
 				numericUpDown_height.Enabled = checkBox_makeThumb.Checked && comboBox_thumbMethod.SelectedIndex == 1;
